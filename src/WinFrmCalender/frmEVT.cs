@@ -17,7 +17,7 @@ public partial class frmEVT : Form
     private void FrmEVT_Load(object sender, EventArgs e)
 	{
 		string strWk = $"{WinFrmExpirationDateSchedule1.MainFrm.STR_YEAR}/{WinFrmExpirationDateSchedule1.MainFrm.STR_MONTH}/{WinFrmExpirationDateSchedule1.UCDays.STR_DAY}";
-		expirationDTP.Text = strWk;
+		expirationDTP.Value = DateTime.Parse(strWk);
 		// The hidden lblID carries the record id that BtnDel_Click parses back with Int32.Parse.
 		lblID.Text = Class_sysdataSQLite.TblEvents.Id.ToString();
         HinmeiDB(KEY_FOODS);
@@ -30,7 +30,7 @@ public partial class frmEVT : Form
 		if (!string.IsNullOrEmpty(WinFrmExpirationDateSchedule1.UCDays.STR_HINMEI))
 		{
 			productTxt.Text = WinFrmExpirationDateSchedule1.UCDays.STR_HINMEI;
-			purchaseDtp.Text = WinFrmExpirationDateSchedule1.UCDays.STR_KOUNYUU ;
+			purchaseDtp.Value = DateTime.Parse(WinFrmExpirationDateSchedule1.UCDays.STR_KOUNYUU);
 			memoTxt.Text = WinFrmExpirationDateSchedule1.UCDays.STR_MEMO;
 		}
     }
@@ -40,7 +40,7 @@ public partial class frmEVT : Form
     /// <param name="k"></param>
     private void HinmeiDB(string k)
     {
-        string dbPath = Application.StartupPath + @"\Data\foodsDB.db";
+        string dbPath = Path.Combine(Application.StartupPath, "Data", "foodsDB.db");
         dbPath = "Data Source=" + dbPath;
         Class_sysdataSQLite sysdata = new();
         try
@@ -55,8 +55,8 @@ public partial class frmEVT : Form
             // Clearing the source first makes the list rebind even when the new table has the same
             // shape.
             productLst.DataSource = null;
-            productLst.DataSource = dt;
             productLst.DisplayMember = "product";
+            productLst.DataSource = dt;
         }
         catch (Exception)
         {
@@ -90,20 +90,20 @@ public partial class frmEVT : Form
         string expirationDate;
         string mtrPurchaseDate;
 		// DB Path
-        string dbPath = Application.StartupPath + @"\Data\event.db";
+        string dbPath = Path.Combine(Application.StartupPath, "Data", "event.db");
         dbPath = "Data Source=" + dbPath;
 
         Class_sysdataSQLite sysdata = new();
 		try
 		{
 			// Get ExpirationDate
-			expirationDate = expirationDTP.Value.ToString("yyyy/M/d");
+			expirationDate = expirationDTP.Value.ToString("yyyy/MM/dd");
 			// insertTable takes its values from the static TblEvents, so every field must be set
 			// before the call.
 			Class_sysdataSQLite.TblEvents.ExpirationDate = expirationDate;
 			Class_sysdataSQLite.TblEvents.Event = productTxt.Text;
 			// Get PurchaseDate
-			mtrPurchaseDate = purchaseDtp.Value.ToString("yyyy/M/d");
+			mtrPurchaseDate = purchaseDtp.Value.ToString("yyyy/MM/dd");
             Class_sysdataSQLite.TblEvents.PurchaseDate = mtrPurchaseDate;
             Class_sysdataSQLite.TblEvents.Memo = memoTxt.Text;
 			// insert into
@@ -122,7 +122,7 @@ public partial class frmEVT : Form
 	private void BtnDel_Click(object sender, EventArgs e)
 	{
 		// DB Path
-        string dbPath = Application.StartupPath + @"\Data\event.db";
+        string dbPath = Path.Combine(Application.StartupPath, "Data", "event.db");
         dbPath = "Data Source=" + dbPath;
 
         Class_sysdataSQLite sysdata = new();

@@ -1,0 +1,11 @@
+namespace WinFrmExpirationDateSchedule1;
+internal static class Program
+{
+	[STAThread]
+	static void Main()
+	{
+		Application.EnableVisualStyles();
+		Application.SetCompatibleTextRenderingDefault(false);
+		Application.Run(new MainFrm());
+	}
+}
