@@ -132,7 +132,7 @@ public partial class frmEVT : Form
 			Class_sysdataSQLite.TblEvents.Id = Int32.Parse(lblID.Text);
 			// Delete record
 			DataTable dt = sysdata.DeleteTable(dbPath, "tblEvent", Class_sysdataSQLite.TblEvents.Id);
-			if (dt.Rows.Count == 0)
+			if (dt == null)
 				return;
 			productTxt.Clear();
 			lblID.Text = "0";
