@@ -53,6 +53,12 @@ public partial class UCDays : UserControl
 		Class_sysdataSQLite.TblEvents.Id = Convert.ToInt32(row["id"]);
 		OpenEVT();
 	}
+	private void EventLst_MouseClick(object sender, MouseEventArgs e)
+	{
+		// Below the listed entries the list is the day itself.
+		if (eventLst.IndexFromPoint(e.Location) == ListBox.NoMatches)
+			DayBtn_Click(sender, e);
+	}
 	/// <summary>
 	/// Opens frmEVT in the calendar's font, then reads the month again to show what it added or deleted.
 	/// </summary>
@@ -92,6 +98,7 @@ public partial class UCDays : UserControl
 		eventLst.Name = "eventLst";
 		eventLst.TabIndex = 1;
 		eventLst.SelectedIndexChanged += EventLst_SelectedIndexChanged;
+		eventLst.MouseClick += EventLst_MouseClick;
 		// 
 		// UCDays
 		// 
