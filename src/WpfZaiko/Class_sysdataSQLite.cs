@@ -358,6 +358,7 @@ namespace WpfZaiko
                                 }
                                 catch
                                 {
+                                    throw;
                                 }
                                 break;
                             }
@@ -388,11 +389,11 @@ namespace WpfZaiko
                                 }
                                 catch
                                 {
+                                    throw;
                                 }
                                 break;
                             }
                     }
-                    cmd.ExecuteNonQuery();
                 }
                 return dt;
             }

@@ -1,4 +1,5 @@
 using System.Data;
+using Microsoft.Data.Sqlite;
 using WpfZaiko;
 using Xunit;
 
@@ -66,12 +67,22 @@ public class DataLayerTests : Ui
 	{
 		int edited = AddEvent("2026/12/05", "卵", "2026/12/01", "");
 		AddEvent("2026/12/05", "牛乳", "2026/12/01", "");
+		using (var con = new SqliteConnection(EventDb))
+		{
+			con.Open();
+			using var cmd = con.CreateCommand();
+			// Each UPDATE run on tblEvent leaves one row in edits.
+			cmd.CommandText = "CREATE TABLE edits(id INTEGER); CREATE TRIGGER counted AFTER UPDATE ON tblEvent BEGIN INSERT INTO edits VALUES (NEW.id); END";
+			cmd.ExecuteNonQuery();
+		}
 		Class_sysdataSQLite.TblEvents.Id = edited;
 		Class_sysdataSQLite.TblEvents.ExpirationDate = "2026/12/20";
 		Class_sysdataSQLite.TblEvents.Event = "うずら卵";
 		Class_sysdataSQLite.TblEvents.PurchaseDate = "2026/12/03";
 		Class_sysdataSQLite.TblEvents.Memo = "十個";
 		Assert.Equal(1, Modal(() => Assert.NotNull(sysdata.UpDataTable(EventDb, "tblEvent", 0))));
+		Assert.Single(sysdata.readTableT(EventDb, "edits", 3).Rows);
+		Assert.Equal(1, Modal(() => Assert.Null(sysdata.UpDataTable(EventDb, "tblEvents", 0))));
 		DataTable events = sysdata.readTableT(EventDb, "tblEvent", 3);
 		Assert.Equal(new object[] { "2026/12/20", "うずら卵", "2026/12/03", "十個" }, events.Rows[0].ItemArray.Skip(1).ToArray());
 		Assert.Equal(new object[] { "2026/12/05", "牛乳", "2026/12/01", "" }, events.Rows[1].ItemArray.Skip(1).ToArray());
