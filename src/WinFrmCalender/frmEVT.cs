@@ -16,8 +16,7 @@ public partial class frmEVT : Form
     public static string dbPath = System.Windows.Forms.Application.StartupPath;
     private void FrmEVT_Load(object sender, EventArgs e)
 	{
-		string strWk = $"{WinFrmExpirationDateSchedule1.MainFrm.STR_YEAR}/{WinFrmExpirationDateSchedule1.MainFrm.STR_MONTH}/{WinFrmExpirationDateSchedule1.UCDays.STR_DAY}";
-		expirationDTP.Value = DateTime.Parse(strWk);
+		expirationDTP.Value = DateTime.Parse($"{WinFrmExpirationDateSchedule1.MainFrm.STR_YEAR}/{WinFrmExpirationDateSchedule1.MainFrm.STR_MONTH}/{WinFrmExpirationDateSchedule1.UCDays.STR_DAY}");
 		// The hidden lblID carries the record id that BtnDel_Click parses back with Int32.Parse.
 		lblID.Text = Class_sysdataSQLite.TblEvents.Id.ToString();
         HinmeiDB(KEY_FOODS);
@@ -46,7 +45,7 @@ public partial class frmEVT : Form
         try
         {
             // The kana row is matched against the "key" column of foodsTbl.
-            DataTable dt = sysdata.readTableH(dbPath, "foodsTbl", k, "key"); ;
+            DataTable dt = sysdata.readTableH(dbPath, "foodsTbl", k, "key");
             // When a row has no products, the previous list stays bound and visible.
             if (dt.Rows.Count == 0)
             {
