@@ -63,7 +63,7 @@ public partial class frmEVT : Form
         }
     }
     /// <summary>
-    /// LstHinme_SelectedIndexChanged
+    /// LstHinmei_SelectedIndexChanged
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
@@ -86,8 +86,6 @@ public partial class frmEVT : Form
 	/// <param name="e"></param>
 	private void BtnAdd_Click(object sender, EventArgs e)
 	{
-        string expirationDate;
-        string mtrPurchaseDate;
 		// DB Path
         string dbPath = Path.Combine(Application.StartupPath, "Data", "event.db");
         dbPath = "Data Source=" + dbPath;
@@ -96,14 +94,12 @@ public partial class frmEVT : Form
 		try
 		{
 			// Get ExpirationDate
-			expirationDate = expirationDTP.Value.ToString("yyyy/MM/dd");
 			// insertTable takes its values from the static TblEvents, so every field must be set
 			// before the call.
-			Class_sysdataSQLite.TblEvents.ExpirationDate = expirationDate;
+			Class_sysdataSQLite.TblEvents.ExpirationDate = expirationDTP.Value.ToString("yyyy/MM/dd");
 			Class_sysdataSQLite.TblEvents.Event = productTxt.Text;
 			// Get PurchaseDate
-			mtrPurchaseDate = purchaseDtp.Value.ToString("yyyy/MM/dd");
-            Class_sysdataSQLite.TblEvents.PurchaseDate = mtrPurchaseDate;
+            Class_sysdataSQLite.TblEvents.PurchaseDate = purchaseDtp.Value.ToString("yyyy/MM/dd");
             Class_sysdataSQLite.TblEvents.Memo = memoTxt.Text;
 			// insert into
 			DataTable dt = sysdata.insertTable(dbPath, "tblEvent");
